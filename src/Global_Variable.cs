@@ -30,10 +30,10 @@ public class Global_Variable {
 	public static bool NeedShowNotice {
 		// The getter reads PlayerPrefs under the current account's uid, so Curr_Account must be
 		// set first. GetInt gives 0 when nothing is stored under that key, so an account with no
-		// stored value counts as needing the notice. The setter only writes needShowNotice, which
-		// this getter never reads.
+		// stored value counts as needing the notice. The setter stores under the same key (0 = show,
+		// 1 = don't), so what is set is what is read.
 		get { return PlayerPrefs.GetInt(Curr_Account.uid.ToString()) == 0 ? true : false; }
-		set { needShowNotice = value; }
+		set { PlayerPrefs.SetInt(Curr_Account.uid.ToString(), value ? 0 : 1); }
 	}
 
 	public static AccountList account = null;

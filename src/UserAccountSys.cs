@@ -331,14 +331,14 @@ public class UserAccountSys
     }
 
     /// <summary>
-    /// All three values are sent as MD5 digests through JalrevexPwdMd5. new2 is not sent; "urepwd"
-    /// carries the digest of new1.
+    /// All three values are sent as MD5 digests through JalrevexPwdMd5: "upwd" carries new1,
+    /// "urepwd" the repeated new2 and "uold" old.
     /// </summary>
     public static void ChangePassword(string new1, string new2, string old)
     {
         oneForm oneForm = new oneForm(10000, 9, null, Global_Variable.links_list.HttpUrl);
         oneForm.ADDField("upwd", MessageDate.JalrevexPwdMd5(new1));
-        oneForm.ADDField("urepwd", MessageDate.JalrevexPwdMd5(new1));
+        oneForm.ADDField("urepwd", MessageDate.JalrevexPwdMd5(new2));
         oneForm.ADDField("uold", MessageDate.JalrevexPwdMd5(old));
         HttpManager.SendHttpMessage(oneForm);
     }

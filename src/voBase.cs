@@ -19,7 +19,7 @@ public class VoBase
 		// reach Parse.
 		if (json != string.Empty)
 		{
-			this.Unserialized(MyJson.Parse(json));
+			this.Unserialized(MyJson.MyJson.Parse(json));
 		}
 	}
 
