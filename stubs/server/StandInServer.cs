@@ -60,13 +60,14 @@ public class StandInServer
             try
             {
                 Handle(ctx);
+                ctx.Response.Close();
             }
             catch (Exception e)
             {
+                // A request that fails, or that the server's stop cut off, is dropped.
                 Console.WriteLine("server: " + e.Message);
-                ctx.Response.StatusCode = 500;
+                ctx.Response.Abort();
             }
-            ctx.Response.Close();
         }
     }
 
