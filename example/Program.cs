@@ -7,7 +7,7 @@ using System.Net.Sockets;
 using System.Threading;
 using UnityEngine;
 
-public class Program
+public class ExampleHost
 {
 	public static void Main(string[] args)
 	{
@@ -18,13 +18,7 @@ public class Program
 		Global_Variable.links_list.HttpUrl = new string[] { "http://127.0.0.1:" + port + "/" };
 		Console.WriteLine("host: data path " + HotVersionData.GameDataPath);
 
-		GameObject uiHall = new GameObject("UIHall");
-		new GameObject("Camera").transform.parent = uiHall.transform;
-		GameObject sdk = new GameObject("VelnetraSDK");
-		sdk.AddComponent<HttpHelper>();
-		sdk.AddComponent<MessageHelper>();
-		sdk.AddComponent<VelnetraSDK>();
-		VelnetraRes res = sdk.AddComponent<VelnetraRes>();
+		VelnetraRes res = BuildScene();
 		res.updateCheck += (gname, step) => Console.WriteLine("updateCheck " + gname + " step " + step);
 		res.updateProgress += (gname, d, all) => Console.WriteLine("updateProgress " + gname + " " + d + "/" + all);
 		bool hallLoaded = false;
@@ -44,6 +38,20 @@ public class Program
 		}
 		PlayerLoop.Quit();
 		Console.WriteLine(hallLoaded ? "host: quit" : "host: the hall did not load in 30 s");
+	}
+
+	/// <summary>
+	/// The scene that Unity would load: the UI root and the launcher's components.
+	/// </summary>
+	public static VelnetraRes BuildScene()
+	{
+		GameObject uiHall = new GameObject("UIHall");
+		new GameObject("Camera").transform.parent = uiHall.transform;
+		GameObject sdk = new GameObject("VelnetraSDK");
+		sdk.AddComponent<HttpHelper>();
+		sdk.AddComponent<MessageHelper>();
+		sdk.AddComponent<VelnetraSDK>();
+		return sdk.AddComponent<VelnetraRes>();
 	}
 
 	static void WaitForServer(int port)

@@ -71,17 +71,11 @@ public class Scene : IDisposable
     }
 
     /// <summary>
-    /// The scene of the example host; the launch begins at the first frame.
+    /// The example host's scene; the launch begins at the first frame.
     /// </summary>
     public VelnetraRes Host()
     {
-        GameObject uiHall = new GameObject("UIHall");
-        new GameObject("Camera").transform.parent = uiHall.transform;
-        GameObject sdk = new GameObject("VelnetraSDK");
-        sdk.AddComponent<HttpHelper>();
-        sdk.AddComponent<MessageHelper>();
-        sdk.AddComponent<VelnetraSDK>();
-        VelnetraRes res = sdk.AddComponent<VelnetraRes>();
+        VelnetraRes res = ExampleHost.BuildScene();
         res.updateOver += (g, type) => events.Add(g + " " + type);
         res.updateProgress += (g, d, all) => events.Add(g + " " + d + "/" + all);
         Global_Variable.links_list.HttpUrl = new[] { Url("") };
