@@ -145,7 +145,7 @@ public class SocketClient
     /// </summary>
     public void ExitAPP()
     {
-        client.Close();
+        Close();
         thread.Join();
     }
 }
