@@ -74,8 +74,17 @@ public class VelnetraRes:MonoBehaviour
 			}
 			if(string.IsNullOrEmpty(www.error))
 			{
-				hotver hover = JsonMapper.ToObject<hotver>(www.text);
-				checkVersion(gname,hover);
+				hotver hover = null;
+				try{
+					hover = JsonMapper.ToObject<hotver>(www.text);
+				}catch{
+				}
+				if(hover != null && hover.ver != null)
+				{
+					checkVersion(gname,hover);
+				}else{
+					OnUpdateOver(gname,loadoverType.verHotErr);
+				}
 			}else{
 				OnUpdateOver(gname,loadoverType.verHotErr);
 			}
@@ -155,13 +164,17 @@ public class VelnetraRes:MonoBehaviour
 						ResInfo ri = new ResInfo();
 						ri.h = ResManage.Self.GetSha1Code(www.bytes);
 						ri.s = www.bytes.Length;
+						if(!ri.h.Equals(serVer.r[tag].h))
+						{
+							throw new System.IO.InvalidDataException("sha1 err: " + tag);
+						}
+						ResManage.Self.SaveFile(gname,www,tag);
 						if(locVer.r.ContainsKey(tag))
 						{
 							locVer.r[tag] = ri;
 						}else{
 							locVer.r.Add(tag,ri);
 						}
-						ResManage.Self.SaveFile(gname,www,tag);
 					}
 				}catch(System.Exception e){
 					Debug.LogError(e.Message);
@@ -175,7 +188,7 @@ public class VelnetraRes:MonoBehaviour
 						locVer = serVer;
 					}
 					ResManage.Self.SaveVerJson(gname,locVer);
-					OnUpdateOver(gname,loadoverType.verUpdate);
+					OnUpdateOver(gname,locVer.h.Equals(serVer.h) ? loadoverType.verUpdate : loadoverType.verErr);
 				}else{
 					ResManage.Self.SaveVerJson(gname,locVer);
 				}
@@ -197,11 +210,15 @@ public class VelnetraRes:MonoBehaviour
 
 	private void OnUpdateOver(string gname, loadoverType type)
 	{
-		if(!LastUpdateDic.ContainsKey(gname))
+		//出错时不记时间,下次检查再连服务器
+		if(type != loadoverType.verHotErr && type != loadoverType.verErr)
 		{
-			LastUpdateDic.Add(gname,Global_Variable.Time_Server);
-		}else{
-			LastUpdateDic[gname] = Global_Variable.Time_Server;
+			if(!LastUpdateDic.ContainsKey(gname))
+			{
+				LastUpdateDic.Add(gname,Global_Variable.Time_Server);
+			}else{
+				LastUpdateDic[gname] = Global_Variable.Time_Server;
+			}
 		}
 		if(updateOver != null)
 		{

@@ -67,6 +67,25 @@ public class LauncherTests : IDisposable
     }
 
     [Fact]
+    public void AFileThatFailsOrDoesNotMatchItsHashIsNotTakenAndTheUpdateFails()
+    {
+        Launch();
+        byte[] hall1 = File.ReadAllBytes(Path.Combine(gameData, "dll/hall.dll"));
+        string other = Convert.ToBase64String(System.Security.Cryptography.SHA1.HashData(new byte[] { 3, 4 }));
+        scene.Write("res/cartoon/hall/hall_2/dll/hall.dll", new byte[] { 1, 2 });
+        scene.Write("res/cartoon/hall/hall_2.json", Encoding.UTF8.GetBytes("{\"v\":2,\"h\":\"x\",\"r\":{\"dll/hall.dll\":{\"h\":\"" + other
+            + "\",\"s\":2},\"dll/missing.txt\":{\"h\":\"m\",\"s\":1}}}"));
+        scene.Write("res/cartoon/config/config_1/config/prompt.json", Encoding.UTF8.GetBytes("{}"));
+        Directory.CreateDirectory(Path.Combine(gameData, "config/prompt.json"));
+        Assert.Equal(new[] { "config verErr", "config 1/1", "hall 1/2", "hall verErr", "hall 2/2" }, Launch());
+        Assert.Equal(hall1, File.ReadAllBytes(Path.Combine(gameData, "dll/hall.dll")));
+        Assert.Empty(ResManage.Self.GetLocalVersion("config").r);
+        VersionInfo hall = ResManage.Self.GetLocalVersion("hall");
+        Assert.Equal(1, hall.v);
+        Assert.Equal(new[] { "dll/hall.dll" }, hall.r.Keys);
+    }
+
+    [Fact]
     public void VersionZeroClearsAndAFailingServerStillLoadsTheLocalHall()
     {
         scene.Write("res/cartoon/config/config_1/config/prompt.json", Encoding.UTF8.GetBytes("{}"));
@@ -91,5 +110,10 @@ public class LauncherTests : IDisposable
         HotVersionData.UseUpdate = true;
         res.Update_Folder("config", true);
         Assert.Equal(new[] { "config verNone", "hall verNone", "config verHaveUpdate", "hall verHaveUpdate" }, scene.events);
+
+        scene.Write("hot_config.txt", new byte[0]);
+        scene.Write("hot_hall.txt", Encoding.UTF8.GetBytes("not json"));
+        HotVersionData.UpdateUrl = scene.Url("hot_{1}.txt?{0}{2}{3}");
+        Assert.Equal(new[] { "config verHotErr", "hall verHotErr" }, Launch());
     }
 }
