@@ -81,6 +81,7 @@ public class ShareManage
 	private IEnumerator saveJpg(Texture2D tex,int width,int height, int id, int state,string title, string text, string imgurl, string url)
 	{
 		JPGEncoder je = new JPGEncoder (tex.GetPixels(), width, height, 20f);
+		Object.Destroy(tex);
 		je.doEncoding ();
 		while (!je.isDone) {
 			yield return 1;
@@ -114,6 +115,10 @@ public class ShareManage
 	
 	static public void Http_Deal_10002_113(oneForm msg)
 	{
+		if(msg.Return == null)
+		{
+			return;
+		}
 		HttpData data = new HttpData();
 		data.Unserialized(msg.Return.text);
 		if(data.status == 0)

@@ -82,5 +82,11 @@ public class AccountTests : IDisposable
         Assert.Equal("邀请", ShareManage.ShareData.list[5].title);
         Assert.True(ShareManage.GetCanShare(1));
         Assert.False(ShareManage.GetCanShare(2));
+
+        Global_Variable.links_list.HttpUrl = new[] { "http://127.0.0.1:" + Scene.FreePort() + "/" };
+        ShareManage.Http_Send_10002_113();
+        Assert.True(Scene.RunUntil(() => scene.log.ToString().Contains("err = ")));
+        Assert.DoesNotContain("Exception", scene.log.ToString());
+        Assert.True(ShareManage.GetCanShare(1));
     }
 }

@@ -14,7 +14,18 @@ namespace UnityEngine
 		RGB565 = 7
 	}
 
-	public class Texture2D
+	/// <summary>
+	/// The base of the engine's objects. Destroy frees what the engine holds outside the managed
+	/// heap; the stand-in holds nothing there, so the collector takes the object.
+	/// </summary>
+	public class Object
+	{
+		public static void Destroy(Object obj)
+		{
+		}
+	}
+
+	public class Texture2D : Object
 	{
 		private Color[] pixels;
 		public int width;
