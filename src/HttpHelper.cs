@@ -67,7 +67,8 @@ public class HttpHelper:MonoBehaviour
 			{
 				try{
 					currTask[i].task.onload(currTask[i].www,currTask[i].task.tag);
-				}catch{
+				}catch(System.Exception e){
+					Debug.LogError(e);
 				}
 				currTask.RemoveAt(i);
 			}
