@@ -396,7 +396,7 @@ public class Global_Variable {
 
     public static DateTime OrigTime = new DateTime(1970, 1, 1, 8, 0, 0);
 
-    private static int servetTime = 0;
+    private static int serverTime = 0;
 
     public static int Time_Server
     {
@@ -405,17 +405,17 @@ public class Global_Variable {
             // Zero means no server time has been set. The local clock is then used, but only once:
             // the value is stored, so later reads return that same moment until the setter is
             // called.
-            if (servetTime == 0)
+            if (serverTime == 0)
             {
                 DateTime dt = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
                 DateTime now = DateTime.Now;
-                servetTime = (int)((now - dt).TotalSeconds);
+                serverTime = (int)((now - dt).TotalSeconds);
             }
-            return servetTime;
+            return serverTime;
         }
         set
         {
-            servetTime = value;
+            serverTime = value;
         }
     }
 
@@ -845,10 +845,10 @@ public class Global_Variable {
 
     public static CongfigItem GetSmallGameExtraInfoByGameID(int gid)
     {
-        CongfigItem ssccii = null;
-        // TryGetValue leaves ssccii null when gid is not present.
-        gServerOther.dict_smallGame.TryGetValue(gid.ToString(), out ssccii);
-        return ssccii;
+        CongfigItem item = null;
+        // TryGetValue leaves item null when gid is not present.
+        gServerOther.dict_smallGame.TryGetValue(gid.ToString(), out item);
+        return item;
     }
     #endregion
 
@@ -1121,9 +1121,9 @@ public class Links_List : VoBase
                     continue;
                 }
 
-                var tmepto = new tcpLinks();
-                tmepto.Unserialized(tempTcpLinks[i] as JsonNode_Object);
-                TcpLinks[i] = tmepto;
+                var link = new tcpLinks();
+                link.Unserialized(tempTcpLinks[i] as JsonNode_Object);
+                TcpLinks[i] = link;
             }
 
         }
