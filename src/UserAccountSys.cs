@@ -208,9 +208,9 @@ public class UserAccountSys
 
     public static void ModifyNick(string unick)
     {
-        oneForm oneForm = new oneForm(10000, 5, null, Global_Variable.links_list.HttpUrl);
-        oneForm.ADDField("unick", unick);
-        HttpManager.SendHttpMessage(oneForm);
+        oneForm msg = new oneForm(10000, 5, null, Global_Variable.links_list.HttpUrl);
+        msg.ADDField("unick", unick);
+        HttpManager.SendHttpMessage(msg);
     }
 
     /// <summary>
@@ -253,9 +253,9 @@ public class UserAccountSys
 
     public static void BindingPhoneNumber(string utel)
     {
-        oneForm oneForm = new oneForm(10000, 7, null, Global_Variable.links_list.HttpUrl);
-        oneForm.ADDField("utel", utel);
-        HttpManager.SendHttpMessage(oneForm);
+        oneForm msg = new oneForm(10000, 7, null, Global_Variable.links_list.HttpUrl);
+        msg.ADDField("utel", utel);
+        HttpManager.SendHttpMessage(msg);
     }
 
     /// <summary>
@@ -293,10 +293,10 @@ public class UserAccountSys
     /// </summary>
     public static void RealNameAuthentication(string name, string card)
     {
-        oneForm oneForm = new oneForm(10000, 8, null, Global_Variable.links_list.HttpUrl);
-        oneForm.ADDField("utname", name);
-        oneForm.ADDField("ucard", card);
-        HttpManager.SendHttpMessage(oneForm);
+        oneForm msg = new oneForm(10000, 8, null, Global_Variable.links_list.HttpUrl);
+        msg.ADDField("utname", name);
+        msg.ADDField("ucard", card);
+        HttpManager.SendHttpMessage(msg);
     }
 
     /// <summary>
@@ -336,11 +336,11 @@ public class UserAccountSys
     /// </summary>
     public static void ChangePassword(string new1, string new2, string old)
     {
-        oneForm oneForm = new oneForm(10000, 9, null, Global_Variable.links_list.HttpUrl);
-        oneForm.ADDField("upwd", MessageDate.JalrevexPwdMd5(new1));
-        oneForm.ADDField("urepwd", MessageDate.JalrevexPwdMd5(new2));
-        oneForm.ADDField("uold", MessageDate.JalrevexPwdMd5(old));
-        HttpManager.SendHttpMessage(oneForm);
+        oneForm msg = new oneForm(10000, 9, null, Global_Variable.links_list.HttpUrl);
+        msg.ADDField("upwd", MessageDate.JalrevexPwdMd5(new1));
+        msg.ADDField("urepwd", MessageDate.JalrevexPwdMd5(new2));
+        msg.ADDField("uold", MessageDate.JalrevexPwdMd5(old));
+        HttpManager.SendHttpMessage(msg);
     }
 
     /// <summary>
@@ -376,9 +376,9 @@ public class UserAccountSys
 
     public static void UnBindingPhoneNumber(string utel)
     {
-        oneForm oneForm = new oneForm(10000, 10, null, Global_Variable.links_list.HttpUrl);
-        oneForm.ADDField("utel", utel);
-        HttpManager.SendHttpMessage(oneForm);
+        oneForm msg = new oneForm(10000, 10, null, Global_Variable.links_list.HttpUrl);
+        msg.ADDField("utel", utel);
+        HttpManager.SendHttpMessage(msg);
     }
 
     /// <summary>
