@@ -11,10 +11,10 @@ public class Bonus : VoBase
     public override MyJson.IJsonNode Serialized()
     {
         MyJson.JsonNode_Object jsonNode_Object = new MyJson.JsonNode_Object();
-        jsonNode_Object["etype"] = new MyJson.JsonNode_ValueNumber((double)this.etype);
-        jsonNode_Object["id"] = new MyJson.JsonNode_ValueNumber((double)this.id);
-        jsonNode_Object["val"] = new MyJson.JsonNode_ValueNumber((double)this.val);
-        jsonNode_Object["ele"] = new MyJson.JsonNode_ValueNumber((double)this.ele);
+        jsonNode_Object["etype"] = new MyJson.JsonNode_ValueNumber(this.etype);
+        jsonNode_Object["id"] = new MyJson.JsonNode_ValueNumber(this.id);
+        jsonNode_Object["val"] = new MyJson.JsonNode_ValueNumber(this.val);
+        jsonNode_Object["ele"] = new MyJson.JsonNode_ValueNumber(this.ele);
         return jsonNode_Object;
     }
 

@@ -188,11 +188,11 @@ public class Global_Variable {
     {
         if (val >= 100000000)
         {
-            return SuperRound((val * 1f / 100000000f), 1) + global::LanguagePack.TipsRole(38);
+            return SuperRound((val * 1f / 100000000f), 1) + LanguagePack.TipsRole(38);
         }
         else if (val >= 100000)
         {
-            return SuperRound((val * 1f / 10000f), 1) + global::LanguagePack.TipsRole(37);
+            return SuperRound((val * 1f / 10000f), 1) + LanguagePack.TipsRole(37);
         }
         else
         {
@@ -207,11 +207,11 @@ public class Global_Variable {
     {
         if (val >= 100000000)
         {
-            return SuperRound((val * 1f / 100000000f), 1) + global::LanguagePack.TipsRole(38);
+            return SuperRound((val * 1f / 100000000f), 1) + LanguagePack.TipsRole(38);
         }
         else if (val >= 10000)
         {
-            return SuperRound((val * 1f / 10000f), 1) + global::LanguagePack.TipsRole(37);
+            return SuperRound((val * 1f / 10000f), 1) + LanguagePack.TipsRole(37);
         }
         else
         {
@@ -228,7 +228,7 @@ public class Global_Variable {
         // 指定时区为本地时区
         dateTimeStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
         // 添加时间戳的秒数,得到本地时间
-        targetTime = dateTimeStart.AddSeconds((double)timeStamp);
+        targetTime = dateTimeStart.AddSeconds(timeStamp);
         return targetTime;
     }
     public static bool IsAnotherDay(int currUnix)

@@ -66,10 +66,10 @@ public class MatchTab : VoBase
     public override MyJson.IJsonNode Serialized()
     {
         MyJson.JsonNode_Object jsonNode_Object = new MyJson.JsonNode_Object();
-        jsonNode_Object["id"] = new MyJson.JsonNode_ValueNumber((double)this.id);
+        jsonNode_Object["id"] = new MyJson.JsonNode_ValueNumber(this.id);
         jsonNode_Object["info"] = new MyJson.JsonNode_ValueString(this.info);
         jsonNode_Object["tips"] = new MyJson.JsonNode_ValueString(this.tips);
-        jsonNode_Object["icon"] = new MyJson.JsonNode_ValueNumber((double)this.icon);
+        jsonNode_Object["icon"] = new MyJson.JsonNode_ValueNumber(this.icon);
         return jsonNode_Object;
     }
 

@@ -176,7 +176,7 @@ public class ResManage
 				return null;
 			}
 		}
-		return dicTexture[tname] as Texture2D;
+		return dicTexture[tname];
 	}
 
 	public void SaveTexture_dl(WWW www,string fname)
@@ -267,7 +267,7 @@ public class ResManage
 			Texture2D tex = LoadTexture(file);
 			dicTexture.Add(tname,tex);
 		}
-		return dicTexture[tname] as Texture2D;
+		return dicTexture[tname];
 	}
 
 	public void AddTexture(string tname,Texture2D tex)

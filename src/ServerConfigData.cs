@@ -96,7 +96,7 @@ public class CongfigItem : VoBase
     public override MyJson.IJsonNode Serialized()
     {
         MyJson.JsonNode_Object jsonNode_Object = new MyJson.JsonNode_Object();
-        jsonNode_Object["pnum"] = new MyJson.JsonNode_ValueNumber((double)this.pnum);
+        jsonNode_Object["pnum"] = new MyJson.JsonNode_ValueNumber(this.pnum);
         jsonNode_Object["dll"] = new MyJson.JsonNode_ValueString(this.dll);
         jsonNode_Object["pic"] = new MyJson.JsonNode_ValueString(this.pic);
         return jsonNode_Object;

@@ -26,15 +26,15 @@ public class ShareItem : VoBase
     public override MyJson.IJsonNode Serialized()
     {
         MyJson.JsonNode_Object jsonNode_Object = new MyJson.JsonNode_Object();
-        jsonNode_Object["id"] = new MyJson.JsonNode_ValueNumber((double)this.id);
-        jsonNode_Object["apkid"] = new MyJson.JsonNode_ValueNumber((double)this.apkid);
-        jsonNode_Object["type"] = new MyJson.JsonNode_ValueNumber((double)this.type);
+        jsonNode_Object["id"] = new MyJson.JsonNode_ValueNumber(this.id);
+        jsonNode_Object["apkid"] = new MyJson.JsonNode_ValueNumber(this.apkid);
+        jsonNode_Object["type"] = new MyJson.JsonNode_ValueNumber(this.type);
         jsonNode_Object["title"] = new MyJson.JsonNode_ValueString(this.title);
         jsonNode_Object["tips"] = new MyJson.JsonNode_ValueString(this.tips);
         jsonNode_Object["icon"] = new MyJson.JsonNode_ValueString(this.icon);
         jsonNode_Object["link"] = new MyJson.JsonNode_ValueString(this.link);
-        jsonNode_Object["state"] = new MyJson.JsonNode_ValueNumber((double)this.state);
-        jsonNode_Object["stype"] = new MyJson.JsonNode_ValueNumber((double)this.stype);
+        jsonNode_Object["state"] = new MyJson.JsonNode_ValueNumber(this.state);
+        jsonNode_Object["stype"] = new MyJson.JsonNode_ValueNumber(this.stype);
         jsonNode_Object["jump"] = new MyJson.JsonNode_ValueString(this.jump);
         return jsonNode_Object;
     }

@@ -17,8 +17,8 @@ public class UserAccountSys
         public override MyJson.IJsonNode Serialized()
         {
             MyJson.JsonNode_Object jsonNode_Object = new MyJson.JsonNode_Object();
-            jsonNode_Object["tel"] = new MyJson.JsonNode_ValueNumber((double)this.tel);
-            jsonNode_Object["card"] = new MyJson.JsonNode_ValueNumber((double)this.card);
+            jsonNode_Object["tel"] = new MyJson.JsonNode_ValueNumber(this.tel);
+            jsonNode_Object["card"] = new MyJson.JsonNode_ValueNumber(this.card);
             return jsonNode_Object;
         }
 
