@@ -145,11 +145,11 @@ public class Global_Variable {
     {
         get
         {
-            // The OSX editor reports 8 instead of its own enum value. Every other platform sends
-            // the RuntimePlatform value as an int.
+            // The OSX editor reports IPhonePlayer instead of its own enum value. Every other
+            // platform sends the RuntimePlatform value as an int.
             if (Application.platform == RuntimePlatform.OSXEditor)
             {
-                return 8;
+                return (int)RuntimePlatform.IPhonePlayer;
             }
             else
             {
