@@ -15,12 +15,12 @@ public class LangPack : VoBase
         jsonNode_Object["lang"] = new MyJson.JsonNode_ValueString(this.lang);
         if (this.dict != null)
         {
-            MyJson.JsonNode_Object jsonNode_Object2 = new MyJson.JsonNode_Object();
+            MyJson.JsonNode_Object dictJson = new MyJson.JsonNode_Object();
             foreach (KeyValuePair<string, string> current in this.dict)
             {
-                jsonNode_Object2[current.Key] = new MyJson.JsonNode_ValueString(current.Value);
+                dictJson[current.Key] = new MyJson.JsonNode_ValueString(current.Value);
             }
-            jsonNode_Object["dict"] = jsonNode_Object2;
+            jsonNode_Object["dict"] = dictJson;
         }
         else
         {
@@ -40,9 +40,9 @@ public class LangPack : VoBase
         // dict is absent, the old dictionary is kept.
         if (jsonNode_Object.ContainsKey("dict") && !jsonNode_Object["dict"].IsNull())
         {
-            MyJson.JsonNode_Object jsonNode_Object2 = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
+            MyJson.JsonNode_Object dictJson = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
             this.dict = new Dictionary<string, string>();
-            foreach (KeyValuePair<string, MyJson.IJsonNode> current in jsonNode_Object2)
+            foreach (KeyValuePair<string, MyJson.IJsonNode> current in dictJson)
             {
                 this.dict[current.Key] = (current.Value as MyJson.JsonNode_ValueString);
             }

@@ -13,12 +13,12 @@ public class LoadingTips : VoBase
 		MyJson.JsonNode_Object jsonNode_Object = new MyJson.JsonNode_Object();
 		if (this.dict != null)
 		{
-			MyJson.JsonNode_Object jsonNode_Object2 = new MyJson.JsonNode_Object();
+			MyJson.JsonNode_Object dictJson = new MyJson.JsonNode_Object();
 			foreach (KeyValuePair<string, string> current in this.dict)
 			{
-				jsonNode_Object2[current.Key] = new MyJson.JsonNode_ValueString(current.Value);
+				dictJson[current.Key] = new MyJson.JsonNode_ValueString(current.Value);
 			}
-			jsonNode_Object["dict"] = jsonNode_Object2;
+			jsonNode_Object["dict"] = dictJson;
 		}
 		else
 		{
@@ -34,9 +34,9 @@ public class LoadingTips : VoBase
 		// previous one is kept.
 		if (jsonNode_Object.ContainsKey("dict") && !jsonNode_Object["dict"].IsNull())
 		{
-			MyJson.JsonNode_Object jsonNode_Object2 = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
+			MyJson.JsonNode_Object dictJson = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
 			dict = new Dictionary<string, string>();
-			foreach (KeyValuePair<string, MyJson.IJsonNode> current in jsonNode_Object2)
+			foreach (KeyValuePair<string, MyJson.IJsonNode> current in dictJson)
 			{
 				dict[current.Key] = (current.Value as MyJson.JsonNode_ValueString);
 			}

@@ -11,7 +11,7 @@ public class GameServerOther : VoBase
     public override MyJson.IJsonNode Serialized()
     {
         MyJson.JsonNode_Object jsonNode_Object = new MyJson.JsonNode_Object();
-        MyJson.JsonNode_Object jsonNode_Object2 = new MyJson.JsonNode_Object();
+        MyJson.JsonNode_Object dictJson = new MyJson.JsonNode_Object();
         // The variable value is reused for both maps. Each map gets its own JSON object, so the
         // entries of the two maps never mix.
         MyJson.IJsonNode value;
@@ -20,9 +20,9 @@ public class GameServerOther : VoBase
             foreach (KeyValuePair<string, CongfigItem> current in this.dict)
             {
                 value = ((current.Value != null) ? current.Value.Serialized() : this.jsonNull());
-                jsonNode_Object2[current.Key] = value;
+                dictJson[current.Key] = value;
             }
-            jsonNode_Object["dict"] = jsonNode_Object2;
+            jsonNode_Object["dict"] = dictJson;
         }
         else
         {
@@ -32,13 +32,13 @@ public class GameServerOther : VoBase
         }
         if (this.dict_smallGame != null)
         {
-           var jsonNode_Object3 = new MyJson.JsonNode_Object();
-            foreach (KeyValuePair<string, CongfigItem> current2 in this.dict_smallGame)
+           var smallGameJson = new MyJson.JsonNode_Object();
+            foreach (KeyValuePair<string, CongfigItem> current in this.dict_smallGame)
             {
-                value = ((current2.Value != null) ? current2.Value.Serialized() : this.jsonNull());
-                jsonNode_Object3[current2.Key] = value;
+                value = ((current.Value != null) ? current.Value.Serialized() : this.jsonNull());
+                smallGameJson[current.Key] = value;
             }
-            jsonNode_Object["dict_smallGame"] = jsonNode_Object3;
+            jsonNode_Object["dict_smallGame"] = smallGameJson;
         }
         else
         {
@@ -52,9 +52,9 @@ public class GameServerOther : VoBase
         MyJson.JsonNode_Object jsonNode_Object = json as MyJson.JsonNode_Object;
         if (jsonNode_Object.ContainsKey("dict") && !jsonNode_Object["dict"].IsNull())
         {
-            MyJson.JsonNode_Object jsonNode_Object2 = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
+            MyJson.JsonNode_Object dictJson = jsonNode_Object["dict"] as MyJson.JsonNode_Object;
             this.dict = new Dictionary<string, CongfigItem>();
-            foreach (KeyValuePair<string, MyJson.IJsonNode> current in jsonNode_Object2)
+            foreach (KeyValuePair<string, MyJson.IJsonNode> current in dictJson)
             {
                 // An entry whose value is null is left out of the map entirely instead of being
                 // stored as a null value.
@@ -68,15 +68,15 @@ public class GameServerOther : VoBase
         }
         if (jsonNode_Object.ContainsKey("dict_smallGame") && !jsonNode_Object["dict_smallGame"].IsNull())
         {
-            MyJson.JsonNode_Object jsonNode_Object3 = jsonNode_Object["dict_smallGame"] as MyJson.JsonNode_Object;
+            MyJson.JsonNode_Object smallGameJson = jsonNode_Object["dict_smallGame"] as MyJson.JsonNode_Object;
             this.dict_smallGame = new Dictionary<string, CongfigItem>();
-            foreach (KeyValuePair<string, MyJson.IJsonNode> current2 in jsonNode_Object3)
+            foreach (KeyValuePair<string, MyJson.IJsonNode> current in smallGameJson)
             {
-                if (!current2.Value.IsNull())
+                if (!current.Value.IsNull())
                 {
-                    CongfigItem congfigItem2 = new CongfigItem();
-                    congfigItem2.Unserialized(current2.Value as MyJson.JsonNode_Object);
-                    this.dict_smallGame[current2.Key] = congfigItem2;
+                    CongfigItem congfigItem = new CongfigItem();
+                    congfigItem.Unserialized(current.Value as MyJson.JsonNode_Object);
+                    this.dict_smallGame[current.Key] = congfigItem;
                 }
             }
         }
